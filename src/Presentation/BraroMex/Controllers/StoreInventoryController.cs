@@ -1,0 +1,233 @@
+using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.Mvc;
+using Microsoft.AspNetCore.Authorization;
+using Welmetro.Domain;
+using Welmetro.Data;
+using Welmetro.Entities.Request;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.Logging;
+using Welmetro.Entities;
+
+namespace BraroMex.Controllers
+{
+    [ApiController]
+    [Route("v1/[controller]/[action]")]
+    [Authorize(AuthenticationSchemes = "Bearer")]
+    public class StoreInventoryController : ControllerBase
+    {
+        [HttpPost]
+        public IActionResult GetStockForProductAndStore(RequestAddProductCart requestStoreInventory)
+        {
+            IActionResult response;
+            try
+            {
+
+                StoreInventoryManager storeInventoryManager = new StoreInventoryManager(new StoreInventoryDAL(), new PackageDAL(), new TypePurchaseDAL(), new ProductDAL(), new PromotionDAL(), new ApplicationLogDAL());
+                var StoreInventory = storeInventoryManager.GetStockForProductAndStore(requestStoreInventory);
+                if (StoreInventory != null)
+                {
+                    var responseSuccessRequest = new ResponseSuccessRequest { Data = StoreInventory, Error = false, Message = "Success" };
+                    response = Ok(responseSuccessRequest);
+                }
+                else
+                {
+                    var responseBadRequest = new ResponseBadRequest { Error = true, Message = "Incorrect data" };
+                    response = BadRequest(responseBadRequest);
+                }
+            }
+            catch (Exception ex)
+            {
+                var responseBadRequest = new ResponseBadRequest { Error = true, Message = ex.Message };
+                response = StatusCode(StatusCodes.Status500InternalServerError, responseBadRequest);
+            }
+            return response;
+        }
+
+        [HttpPost]
+        public IActionResult GetStockForWarehouse(RequestStoreInventory requestStoreInventory)
+        {
+            IActionResult response;
+            try
+            {
+
+                StoreInventoryManager storeInventoryManager = new StoreInventoryManager(new StoreInventoryDAL(), new PackageDAL(), new TypePurchaseDAL(), new ProductDAL(), new PromotionDAL(), new ApplicationLogDAL());
+                var StoreInventory = storeInventoryManager.GetStockForWarehouse(requestStoreInventory);
+                if (StoreInventory != null)
+                {
+                    var responseSuccessRequest = new ResponseSuccessRequest { Data = StoreInventory, Error = false, Message = "Success" };
+                    response = Ok(responseSuccessRequest);
+                }
+                else
+                {
+                    var responseBadRequest = new ResponseBadRequest { Error = true, Message = "Incorrect data" };
+                    response = BadRequest(responseBadRequest);
+                }
+            }
+            catch (Exception ex)
+            {
+                var responseBadRequest = new ResponseBadRequest { Error = true, Message = ex.Message };
+                response = StatusCode(StatusCodes.Status500InternalServerError, responseBadRequest);
+            }
+            return response;
+        }
+
+        [HttpPost]
+        public IActionResult GetStoreInventoryForAdminPagination(RequestStoreInventoryForAdmin requestStoreInventory)
+        {
+            IActionResult response;
+            try
+            {
+
+                StoreInventoryManager storeInventoryManager = new StoreInventoryManager(new StoreInventoryDAL(), new PackageDAL(), new TypePurchaseDAL(), new ProductDAL(), new PromotionDAL(), new ApplicationLogDAL());
+                var StoreInventory = storeInventoryManager.GetStoreInventoryForAdminPagination(requestStoreInventory);
+                if (StoreInventory != null)
+                {
+                    var responseSuccessRequest = new ResponseSuccessRequest { Data = StoreInventory, Error = false, Message = "Success" };
+                    response = Ok(responseSuccessRequest);
+                }
+                else
+                {
+                    var responseBadRequest = new ResponseBadRequest { Error = true, Message = "Incorrect data" };
+                    response = BadRequest(responseBadRequest);
+                }
+            }
+            catch (Exception ex)
+            {
+                var responseBadRequest = new ResponseBadRequest { Error = true, Message = ex.Message };
+                response = StatusCode(StatusCodes.Status500InternalServerError, responseBadRequest);
+            }
+            return response;
+        }
+
+        [HttpPost]
+        public IActionResult GetDetailStoreInventoryForAdminPagination(RequestDetailStoreInventoryForAdmin requestDetailStoreInventory)
+        {
+            IActionResult response;
+            try
+            {
+
+                StoreInventoryManager storeInventoryManager = new StoreInventoryManager(new StoreInventoryDAL(), new PackageDAL(), new TypePurchaseDAL(), new ProductDAL(), new PromotionDAL(), new ApplicationLogDAL());
+                var StoreInventory = storeInventoryManager.GetDetailStoreInventoryForAdminPagination(requestDetailStoreInventory);
+                if (StoreInventory != null)
+                {
+                    var responseSuccessRequest = new ResponseSuccessRequest { Data = StoreInventory, Error = false, Message = "Success" };
+                    response = Ok(responseSuccessRequest);
+                }
+                else
+                {
+                    var responseBadRequest = new ResponseBadRequest { Error = true, Message = "Incorrect data" };
+                    response = BadRequest(responseBadRequest);
+                }
+            }
+            catch (Exception ex)
+            {
+                var responseBadRequest = new ResponseBadRequest { Error = true, Message = ex.Message };
+                response = StatusCode(StatusCodes.Status500InternalServerError, responseBadRequest);
+            }
+            return response;
+        }
+
+        [HttpPost]
+        public IActionResult GetDetailStoreInventoryByStoreId(RequestDetailStoreInventoryForAdmin requestDetailStoreInventory)
+        {
+            IActionResult response;
+            try
+            {
+
+                StoreInventoryManager storeInventoryManager = new StoreInventoryManager(new StoreInventoryDAL(), new PackageDAL(), new TypePurchaseDAL(), new ProductDAL(), new PromotionDAL(), new ApplicationLogDAL());
+                var StoreInventory = storeInventoryManager.GetDetailStoreInventoryByStoreId(requestDetailStoreInventory);
+                if (StoreInventory != null)
+                {
+                    var responseSuccessRequest = new ResponseSuccessRequest { Data = StoreInventory, Error = false, Message = "Success" };
+                    response = Ok(responseSuccessRequest);
+                }
+                else
+                {
+                    var responseBadRequest = new ResponseBadRequest { Error = true, Message = "Incorrect data" };
+                    response = BadRequest(responseBadRequest);
+                }
+            }
+            catch (Exception ex)
+            {
+                var responseBadRequest = new ResponseBadRequest { Error = true, Message = ex.Message };
+                response = StatusCode(StatusCodes.Status500InternalServerError, responseBadRequest);
+            }
+            return response;
+        }
+
+        [HttpPost]
+        public IActionResult UpdateStockForAdmin(RequestUpdateStockForAdmin requestUpdateStockForAdmin)
+        {
+            try
+            {
+
+                StoreInventoryManager storeInventoryManager = new StoreInventoryManager(new StoreInventoryDAL(), new PackageDAL(), new TypePurchaseDAL(), new ProductDAL(), new PromotionDAL(), new ApplicationLogDAL());
+                var IDLine = storeInventoryManager.UpdateStockForAdmin(requestUpdateStockForAdmin);
+                var responseSuccessRequest = new ResponseSuccessRequest { Data = IDLine, Error = false, Message = "Success" };
+                return Ok(responseSuccessRequest);
+            }
+            catch (Exception ex)
+            {
+                var responseBadRequest = new ResponseBadRequest { Error = true, Message = ex.Message };
+                var response = StatusCode(StatusCodes.Status500InternalServerError, responseBadRequest);
+                return response;
+            }
+        }
+
+        [HttpPost]
+        public IActionResult GenerateStoreInventoryReport(RequestDetailStoreInventoryForReport inventoryForReport)
+        {
+            IActionResult response;
+            try
+            {
+
+                StoreInventoryManager storeInventoryManager = new StoreInventoryManager(new StoreInventoryDAL(), new PackageDAL(), new TypePurchaseDAL(), new ProductDAL(), new PromotionDAL(), new ApplicationLogDAL());
+                var StoreInventory = storeInventoryManager.GenerateStoreInventoryReport(inventoryForReport);
+                if (StoreInventory != null)
+                {
+                    var responseSuccessRequest = new ResponseSuccessRequest { Data = StoreInventory, Error = false, Message = "Success" };
+                    response = Ok(responseSuccessRequest);
+                }
+                else
+                {
+                    var responseBadRequest = new ResponseBadRequest { Error = true, Message = "Incorrect data" };
+                    response = BadRequest(responseBadRequest);
+                }
+            }
+            catch (Exception ex)
+            {
+                var responseBadRequest = new ResponseBadRequest { Error = true, Message = ex.Message };
+                response = StatusCode(StatusCodes.Status500InternalServerError, responseBadRequest);
+            }
+            return response;
+        }
+
+        [HttpPost]
+        public IActionResult NewCalculationByTypePurchase(SessionPurchase request)
+        {
+            IActionResult response;
+            try
+            {
+
+                StoreInventoryManager storeInventoryManager = new StoreInventoryManager(new StoreInventoryDAL(), new PackageDAL(), new TypePurchaseDAL(), new ProductDAL(), new PromotionDAL(), new ApplicationLogDAL());
+                var StoreInventory = storeInventoryManager.NewCalculationByTypePurchase(request);
+                if (StoreInventory != null)
+                {
+                    var responseSuccessRequest = new ResponseSuccessRequest { Data = StoreInventory, Error = false, Message = "Success" };
+                    response = Ok(responseSuccessRequest);
+                }
+                else
+                {
+                    var responseBadRequest = new ResponseBadRequest { Error = true, Message = "Incorrect data" };
+                    response = BadRequest(responseBadRequest);
+                }
+            }
+            catch (Exception ex)
+            {
+                var responseBadRequest = new ResponseBadRequest { Error = true, Message = ex.Message };
+                response = StatusCode(StatusCodes.Status500InternalServerError, responseBadRequest);
+            }
+            return response;
+        }
+    }
+}
