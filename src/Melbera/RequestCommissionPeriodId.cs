@@ -1,0 +1,7 @@
+namespace Melbera.Entities.Request
+{
+    public class RequestCommissionPeriodId
+    {
+        public int NetworkPeriodId { get; set; }
+    }
+}
