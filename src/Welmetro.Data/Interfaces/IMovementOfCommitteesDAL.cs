@@ -1,0 +1,6 @@
+namespace Welmetro.Data.Interfaces
+{
+    public interface IMovementOfCommitteesDAL
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using Welmetro.Data.Interfaces;
+
+namespace Welmetro.Data
+{
+    public class MovementOfCommitteesDAL : IMovementOfCommitteesDAL
+    {
+    }
+}
