@@ -1,0 +1,7 @@
+namespace Welmetro.Data.Interfaces
+{
+    public interface IPurchaseDAL
+    {
+        int GetApprovedPoints(int userId, int networkPeriodId);
+    }
+}

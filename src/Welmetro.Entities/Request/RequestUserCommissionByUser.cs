@@ -1,0 +1,8 @@
+namespace Welmetro.Entities.Request
+{
+    public class RequestUserCommissionByUser
+    {
+        public int UserId { get; set; }
+        public int NetworkPeriodId { get; set; }
+    }
+}
