@@ -5,5 +5,6 @@ namespace Welmetro.Data.Interfaces
     public interface IPackageDAL
     {
         List<PackageForUserEdit> GetAllPackagesForUserEdit();
+        decimal GetPackagePriceByUser(int userId);
     }
 }

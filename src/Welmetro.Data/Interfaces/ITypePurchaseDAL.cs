@@ -1,0 +1,10 @@
+using Welmetro.Entities;
+
+namespace Welmetro.Data.Interfaces
+{
+    public interface ITypePurchaseDAL
+    {
+        List<TypePurchase> GetTypePurchases();
+        bool HasApprovedAffiliation(int userId);
+    }
+}

@@ -1,0 +1,9 @@
+using Welmetro.Entities;
+
+namespace Welmetro.Data.Interfaces
+{
+    public interface ITypePurchaseWholesaleDAL
+    {
+        List<TypePurchaseWholesale> GetTypePurchaseWholesale();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Welmetro.Entities.Request
+{
+    public class RequestDetailStoreInventoryForReport
+    {
+        public int StoreId { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Welmetro.Entities.Request
+{
+    public class RequestStoreInventory
+    {
+        public int ProductId { get; set; }
+    }
+}

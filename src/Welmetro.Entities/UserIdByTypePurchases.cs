@@ -1,0 +1,7 @@
+namespace Welmetro.Entities
+{
+    public class UserIdByTypePurchases
+    {
+        public int UserId { get; set; }
+    }
+}
