@@ -1,0 +1,7 @@
+namespace Welmetro.Entities.Request
+{
+    public class RequestInformationFilesId
+    {
+        public int InformationFilesId { get; set; }
+    }
+}

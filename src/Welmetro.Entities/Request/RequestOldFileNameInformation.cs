@@ -1,0 +1,7 @@
+namespace Welmetro.Entities.Request
+{
+    public class RequestOldFileNameInformation
+    {
+        public string oldFileName { get; set; }
+    }
+}
