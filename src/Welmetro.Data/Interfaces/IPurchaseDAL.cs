@@ -1,0 +1,7 @@
+namespace Welmetro.Data.Interfaces
+{
+    public interface IPurchaseDAL
+    {
+        bool HasPurchases(int userId);
+    }
+}

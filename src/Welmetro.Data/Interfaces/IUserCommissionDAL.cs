@@ -1,0 +1,7 @@
+namespace Welmetro.Data.Interfaces
+{
+    public interface IUserCommissionDAL
+    {
+        bool HasCommissions(int userId);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Welmetro.Data.Interfaces
+{
+    public interface IUserNetworkDAL
+    {
+        bool HasSponsoredUsers(int userId);
+    }
+}

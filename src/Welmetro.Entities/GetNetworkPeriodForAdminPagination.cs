@@ -1,0 +1,8 @@
+namespace Welmetro.Entities
+{
+    public class GetNetworkPeriodForAdminPagination
+    {
+        public List<NetworkPeriod> NetworkPeriods { get; set; }
+        public int TotalRecords { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Welmetro.Entities.Request
+{
+    public class RequestGetDropDownPatron
+    {
+        public string Search { get; set; }
+    }
+}

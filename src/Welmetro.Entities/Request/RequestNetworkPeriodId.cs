@@ -1,0 +1,7 @@
+namespace Welmetro.Entities.Request
+{
+    public class RequestNetworkPeriodId
+    {
+        public int NetworkPeriodId { get; set; }
+    }
+}

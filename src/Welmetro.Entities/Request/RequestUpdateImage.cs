@@ -1,0 +1,7 @@
+namespace Welmetro.Entities.Request
+{
+    public class RequestUpdateImage
+    {
+        public string deleteFile { get; set; }
+    }
+}
