@@ -1,0 +1,9 @@
+using Melbera.Entities;
+
+namespace Welmetro.Data.Interfaces
+{
+    public interface IApplicationLogDAL
+    {
+        void InsertApplicationLog(ApplicationLog applicationLog);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Welmetro.Entities.Request
+{
+    public class RequestGetProductForEdit
+    {
+        public int ProductId { get; set; }
+    }
+}

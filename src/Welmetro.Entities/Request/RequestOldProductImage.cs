@@ -1,0 +1,7 @@
+namespace Welmetro.Entities.Request
+{
+    public class RequestOldProductImage
+    {
+        public string oldImageName { get; set; }
+    }
+}

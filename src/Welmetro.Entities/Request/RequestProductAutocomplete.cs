@@ -1,0 +1,7 @@
+namespace Welmetro.Entities.Request
+{
+    public class RequestProductAutocomplete
+    {
+        public string Search { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Welmetro.Entities.Request
+{
+    public class RequestPromotionAmountId
+    {
+        public int PromotionAmountId { get; set; }
+    }
+}
