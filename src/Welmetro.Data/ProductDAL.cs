@@ -83,5 +83,12 @@ namespace Welmetro.Data
             return connection.Query<ProductDropDown>(
                 "SELECT id, name FROM product WHERE name ILIKE '%' || COALESCE(@search, '') || '%' ORDER BY name, id LIMIT 20", new { search }).ToList();
         }
+
+        // The products of a cart, for pricing
+        public List<ProductEdit> GetProductsByIds(List<int> productIds)
+        {
+            using var connection = Connection.Open();
+            return connection.Query<ProductEdit>("SELECT id AS product_id, name, price, wholesale_price, points FROM product WHERE id = ANY(@productIds)", new { productIds }).ToList();
+        }
     }
 }

@@ -52,5 +52,12 @@ namespace Welmetro.Data
                 WITH m AS (DELETE FROM promotion_amount45 WHERE id = @promotionAmountId RETURNING *) " +
                 SelectPromotion + " FROM m JOIN product p ON p.id = m.product_id", new { promotionAmountId });
         }
+
+        // The promotions whose dates contain today
+        public List<PromotionAmount45> GetPromotionsInForce()
+        {
+            using var connection = Connection.Open();
+            return connection.Query<PromotionAmount45>(SelectPromotion + " FROM promotion_amount45 m JOIN product p ON p.id = m.product_id WHERE CURRENT_DATE BETWEEN m.start_date AND m.end_date ORDER BY m.id").ToList();
+        }
     }
 }

@@ -80,19 +80,19 @@ namespace Welmetro.Domain
         public CalculationByTypePurchase NewCalculationByTypePurchase(SessionPurchase request)
         {
             TypePurchase typePurchase = _typePurchaseDAL.GetTypePurchases().FirstOrDefault(type => type.Id == request.TypePurchaseId);
-            List<Product> products = _productDAL.GetProductsByIds(request.Products.Select(line => line.ProductId).ToList());
-            if (typePurchase == null || request.Products.Any(line => products.All(product => product.Id != line.ProductId)))
+            List<ProductEdit> products = _productDAL.GetProductsByIds(request.Products.Select(line => line.ProductId).ToList());
+            if (typePurchase == null || request.Products.Any(line => products.All(product => product.ProductId != line.ProductId)))
             {
                 return null;
             }
             CalculationByTypePurchase calculation = new CalculationByTypePurchase { Products = new List<CalculationProduct>() };
             foreach (ProductCart line in request.Products)
             {
-                Product product = products.First(p => p.Id == line.ProductId);
+                ProductEdit product = products.First(p => p.ProductId == line.ProductId);
                 decimal unitPrice = Math.Round(product.Price * (1 - typePurchase.DiscountPercent / 100), 2);
                 calculation.Products.Add(new CalculationProduct
                 {
-                    ProductId = product.Id,
+                    ProductId = product.ProductId,
                     ProductName = product.Name,
                     Quantity = line.Quantity,
                     UnitPrice = unitPrice,

@@ -13,5 +13,6 @@ namespace Welmetro.Data.Interfaces
         bool UpdateProduct(ProductEdit productEdit);
         ProductWholesalePagination ProductsWholesalePagination(RequestProductWholesalePagination request);
         List<ProductDropDown> GetDropDownProduct(string search);
+        List<ProductEdit> GetProductsByIds(List<int> productIds);
     }
 }

@@ -10,5 +10,6 @@ namespace Welmetro.Data.Interfaces
         int? InsertPromotionAmount45(RequestInsertPromotionAmount45 request);
         bool UpdatePromotionAmount45(RequestUpdatePromotionAmount45 request);
         PromotionAmount45 DeletePromotionAmount45(int promotionAmountId);
+        List<PromotionAmount45> GetPromotionsInForce();
     }
 }
