@@ -21,7 +21,7 @@ namespace BraroMex.Tests
         internal static async Task<int> ProductInStore(ApiFixture api, int storeId, decimal price, int stock)
         {
             int productId = await CatalogTests.SaveProduct(api, price, price, 1);
-            await api.Data("v1/StoreInventory/UpdateStockForAdmin", new { StoreId = storeId, ProductId = productId, Quantity = stock, Description = "test" });
+            await InventoryTests.AddStock(api, storeId, productId, stock);
             return productId;
         }
 
