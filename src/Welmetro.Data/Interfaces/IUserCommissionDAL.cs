@@ -5,6 +5,8 @@ namespace Welmetro.Data.Interfaces
 {
     public interface IUserCommissionDAL
     {
+        bool HasCommissions(int userId);
+        int InsertCommissions(int? purchaseId, int? networkPeriodId, string bonusType);
         bool ExistsNetworkPeriod(int networkPeriodId);
         void DeletePendingCommissions(int networkPeriodId, string bonusType);
         CommissionByUser GetCommissionByUser(int userId, int networkPeriodId);
