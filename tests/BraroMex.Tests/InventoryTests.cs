@@ -129,10 +129,15 @@ namespace BraroMex.Tests
         }
 
         [Fact]
-        public async Task PurchaseTypes_NewMemberMayOnlyAffiliate_EditingOffersAll_WholesaleRules()
+        public async Task PurchaseTypes_OnlyAffiliationUntilApprovedAffiliation_EditingOffersAll_WholesaleRules()
         {
             int user = await UserTests.RegisterUser(_api);
             Assert.Equal(new[] { 1 }, Ids(await _api.Data("v1/TypePurchase/GetTypePurchases", new { UserId = user })));
+            int store = await CatalogTests.SaveStore(_api);
+            int affiliation = await PurchaseTests.Buy(_api, user, store, 1, (await PurchaseTests.ProductInStore(_api, store, 200, 1), 1));
+            Assert.Equal(new[] { 1 }, Ids(await _api.Data("v1/TypePurchase/GetTypePurchases", new { UserId = user })));
+            await PurchaseTests.Validate(_api, affiliation);
+            Assert.Equal(new[] { 2, 3 }, Ids(await _api.Data("v1/TypePurchase/GetTypePurchases", new { UserId = user })));
             Assert.Equal(new[] { 1, 2, 3 }, Ids(await _api.Data("v1/TypePurchase/GetTypePurchasesForEditPurchase")));
 
             Assert.Equal(new[] { 1, 2 }, Ids(await _api.Data("v1/TypePurchaseWholesale/GetTypePurchaseWholesaleForOrder")));
