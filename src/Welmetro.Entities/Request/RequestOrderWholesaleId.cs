@@ -1,0 +1,7 @@
+namespace Welmetro.Entities.Request
+{
+    public class RequestOrderWholesaleId
+    {
+        public int OrderWholesaleId { get; set; }
+    }
+}
