@@ -18,7 +18,7 @@ namespace BraroMex.Tests
         internal static async Task<(int ProductId, int StoreId)> ProductInWarehouse(ApiFixture api, int stock)
         {
             int productId = await CatalogTests.SaveProduct(api, 150, 100, 10);
-            await api.Data("v1/StoreInventory/UpdateStockForAdmin", new { StoreId = 1, ProductId = productId, Quantity = stock, Description = "Test stock" });
+            await InventoryTests.AddStock(api, 1, productId, stock);
             return (productId, await CatalogTests.SaveStore(api, wholesale: true));
         }
 
@@ -77,7 +77,7 @@ namespace BraroMex.Tests
             Assert.Equal(HttpStatusCode.OK, await Post("ApproveShippingStatus", orderId));
 
             JsonElement order = (await History(storeId))[0];
-            Assert.Equal(new[] { "540", "Approved", "Received", image, "OP-1" }, new[] { "totalAmount", "status", "shippingStatus", "paymentImage", "operationNumber" }.Select(p => order.GetProperty(p).ToString()));
+            Assert.Equal(new[] { "540.00", "Approved", "Received", image, "OP-1" }, new[] { "totalAmount", "status", "shippingStatus", "paymentImage", "operationNumber" }.Select(p => order.GetProperty(p).ToString()));
             Assert.Equal(HttpStatusCode.BadRequest, await Post("SavePaymentDepositWholesale", 0));
         }
 
