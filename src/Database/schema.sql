@@ -99,6 +99,12 @@ CREATE TABLE IF NOT EXISTS slider (id serial PRIMARY KEY, image text, title text
 CREATE TABLE IF NOT EXISTS advertising (id serial PRIMARY KEY, image text, title text, position int NOT NULL);
 CREATE TABLE IF NOT EXISTS application_log (id serial PRIMARY KEY, module text, action text, description text, created_at timestamp NOT NULL DEFAULT now());
 
+-- The active period: the one whose dates contain today; the latest started when several do
+CREATE OR REPLACE VIEW active_network_period AS
+    SELECT id, name, start_date, end_date FROM network_period
+    WHERE CURRENT_DATE BETWEEN start_date AND end_date
+    ORDER BY start_date DESC, id DESC LIMIT 1;
+
 -- Seed rows
 INSERT INTO department (id, name) VALUES (1, 'Lima'), (2, 'Arequipa'), (3, 'Cusco') ON CONFLICT DO NOTHING;
 INSERT INTO province (id, department_id, name) VALUES

@@ -12,9 +12,7 @@ namespace Welmetro.Data
         {
             using var connection = Connection.Open();
             return connection.QueryFirstOrDefault<IndexData>(@"
-                WITH period AS (
-                    SELECT id, name FROM network_period WHERE CURRENT_DATE BETWEEN start_date AND end_date
-                    ORDER BY start_date DESC, id DESC LIMIT 1)
+                WITH period AS (SELECT id, name FROM active_network_period)
                 SELECT (SELECT name FROM period) AS network_period_name,
                        (SELECT COALESCE(SUM(p.total_amount), 0) FROM purchase p
                         WHERE p.user_id = u.id AND p.status = 'Approved' AND p.network_period_id = (SELECT id FROM period)) AS purchase_amount,

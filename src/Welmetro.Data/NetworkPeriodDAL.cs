@@ -46,9 +46,7 @@ namespace Welmetro.Data
         {
             using var connection = Connection.Open();
             return connection.QueryFirstOrDefault<NetworkPeriod>(@"
-                SELECT id, name, start_date::timestamp AS start_date, end_date::timestamp AS end_date FROM network_period
-                WHERE CURRENT_DATE BETWEEN start_date AND end_date
-                ORDER BY start_date DESC, id DESC LIMIT 1");
+                SELECT id, name, start_date::timestamp AS start_date, end_date::timestamp AS end_date FROM active_network_period");
         }
 
         // Periods that have started, newest first

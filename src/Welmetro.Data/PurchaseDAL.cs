@@ -38,9 +38,7 @@ namespace Welmetro.Data
         public int? GetActiveNetworkPeriodId()
         {
             using var connection = Connection.Open();
-            return connection.QueryFirstOrDefault<int?>(@"
-                SELECT id FROM network_period WHERE CURRENT_DATE BETWEEN start_date AND end_date
-                ORDER BY start_date DESC, id DESC LIMIT 1");
+            return connection.QueryFirstOrDefault<int?>("SELECT id FROM active_network_period");
         }
 
         // In one transaction: the purchase (Pending/Pending), its lines and the stock taken from the store;

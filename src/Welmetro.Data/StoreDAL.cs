@@ -27,12 +27,9 @@ namespace Welmetro.Data
         {
             using var connection = Connection.Open();
             return connection.QueryFirstOrDefault<InformationWholesale>(@"
-                WITH active_period AS (
-                    SELECT id FROM network_period WHERE CURRENT_DATE BETWEEN start_date AND end_date
-                    ORDER BY start_date DESC, id DESC LIMIT 1),
-                approved AS (
+                WITH approved AS (
                     SELECT COUNT(*)::int AS purchases_count, COALESCE(SUM(total_amount), 0) AS purchases_amount FROM purchase
-                    WHERE store_id = @storeId AND status = 'Approved' AND network_period_id = (SELECT id FROM active_period))
+                    WHERE store_id = @storeId AND status = 'Approved' AND network_period_id = (SELECT id FROM active_network_period))
                 SELECT s.name AS store_name, a.purchases_count, a.purchases_amount,
                     (SELECT COUNT(*)::int FROM purchase WHERE store_id = s.id AND shipping_status <> 'Delivered') AS pending_delivery_count,
                     (SELECT COUNT(*)::int FROM order_wholesale WHERE store_id = s.id AND status = 'Pending') AS pending_orders_count
