@@ -86,13 +86,19 @@ namespace Welmetro.Data
             return connection.QueryFirstOrDefault<DetailMovementOfCommitteesWholesale>(SelectMovement + " WHERE m.id = @movementId", new { movementId });
         }
 
-        // A withdrawal request: a Pending debit
-        public void SaveMovementOfCommitteesWholesale(RequestSaveMovementOfCommitteesWholesaleByUser request)
+        // A withdrawal request: a Pending debit, written only while the balance covers it; false otherwise.
+        // The store's row stays locked until the commit, so requests sent at once are checked one after another
+        public bool SaveMovementOfCommitteesWholesale(RequestSaveMovementOfCommitteesWholesaleByUser request)
         {
             using var connection = Connection.Open();
-            connection.Execute(@"
+            using var transaction = connection.BeginTransaction();
+            connection.Execute("SELECT id FROM store WHERE id = @StoreId FOR UPDATE", request, transaction);
+            bool saved = connection.Execute(@"
                 INSERT INTO movement_of_committees_wholesale (store_id, amount, description, bank_name, account_number, status)
-                VALUES (@StoreId, -@Amount, 'Withdrawal request', @BankName, @AccountNumber, 'Pending')", request);
+                SELECT @StoreId, -@Amount, 'Withdrawal request', @BankName, @AccountNumber, 'Pending'
+                WHERE @Amount <= (SELECT COALESCE(SUM(amount), 0) FROM movement_of_committees_wholesale WHERE store_id = @StoreId AND status <> 'Rejected')", request, transaction) > 0;
+            transaction.Commit();
+            return saved;
         }
 
         public GetMovementOfCommitteesWholesalePaginationForAdmin GetMovementOfCommitteesWholesaleForAdmin(RequestMovementOfCommitteesWholesaleForAdmin request)

@@ -47,13 +47,19 @@ namespace Welmetro.Data
             return connection.ExecuteScalar<decimal>("SELECT COALESCE(SUM(amount), 0) FROM movement_of_committees WHERE user_id = @userId AND status <> 'Rejected'", new { userId });
         }
 
-        // A withdrawal request: a Pending debit
-        public void SaveMovementOfCommittees(RequestSaveMovementOfCommitteesByUser request)
+        // A withdrawal request: a Pending debit, written only while the balance covers it; false otherwise.
+        // The member's row stays locked until the commit, so requests sent at once are checked one after another
+        public bool SaveMovementOfCommittees(RequestSaveMovementOfCommitteesByUser request)
         {
             using var connection = Connection.Open();
-            connection.Execute(@"
+            using var transaction = connection.BeginTransaction();
+            connection.Execute("SELECT id FROM users WHERE id = @UserId FOR UPDATE", request, transaction);
+            bool saved = connection.Execute(@"
                 INSERT INTO movement_of_committees (user_id, amount, description, bank_name, account_number, status)
-                VALUES (@UserId, -@Amount, 'Withdrawal request', @BankName, @AccountNumber, 'Pending')", request);
+                SELECT @UserId, -@Amount, 'Withdrawal request', @BankName, @AccountNumber, 'Pending'
+                WHERE @Amount <= (SELECT COALESCE(SUM(amount), 0) FROM movement_of_committees WHERE user_id = @UserId AND status <> 'Rejected')", request, transaction) > 0;
+            transaction.Commit();
+            return saved;
         }
 
         public GetMovementOfCommitteesPaginationForAdmin GetMovementOfCommitteesForAdmin(RequestMovementOfCommitteesForAdmin request)

@@ -45,8 +45,7 @@ namespace Welmetro.Domain
             {
                 return false;
             }
-            _commissionWholesaleDAL.SaveMovementOfCommitteesWholesale(request);
-            return true;
+            return _commissionWholesaleDAL.SaveMovementOfCommitteesWholesale(request);
         }
 
         public GetMovementOfCommitteesWholesalePaginationForAdmin GetMovementOfCommitteesWholesaleForAdmin(RequestMovementOfCommitteesWholesaleForAdmin request)

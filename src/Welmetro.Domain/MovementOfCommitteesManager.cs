@@ -37,8 +37,7 @@ namespace Welmetro.Domain
             {
                 return false;
             }
-            _movementOfCommitteesDAL.SaveMovementOfCommittees(request);
-            return true;
+            return _movementOfCommitteesDAL.SaveMovementOfCommittees(request);
         }
 
         public GetMovementOfCommitteesPaginationForAdmin GetMovementOfCommitteesForAdmin(RequestMovementOfCommitteesForAdmin request)

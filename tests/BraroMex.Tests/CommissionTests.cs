@@ -123,12 +123,16 @@ namespace BraroMex.Tests
             Assert.Contains(pending.GetProperty("movementOfCommittees").EnumerateArray(), m => m.GetProperty("id").GetInt32() == id);
 
             string voucher = await Upload(M + "SaveMovementOfCommitteesFile");
+            Assert.Equal(HttpStatusCode.BadRequest, (await _api.Client.PostAsync(M + "SaveMovementOfCommitteesFile", new MultipartFormDataContent { { new ByteArrayContent(new byte[] { 1 }), "imageFile", "v.html" } })).StatusCode);
             await _api.Data(M + "UpdateMovementOfCommitteesForAdmin", new { MovementId = id, Status = "Rejected", VoucherFile = voucher, Observation = "No" });
             JsonElement detail = await _api.Data(M + "GetDetailMovementOfCommittees", new { MovementId = id });
             Assert.Equal(("Rejected", -8m, voucher), (detail.GetProperty("status").GetString(), Get(detail, "amount"), detail.GetProperty("voucherFile").GetString()));
             Assert.Equal(20m, Get(await Page(), "balance"));
             await _api.Data(M + "SaveMovementOfCommitteesForAdmin", new { UserId = s, Amount = -2.5m, Description = "Fee" });
             Assert.Equal(17.5m, Get(await Page(), "balance"));
+            // Requests sent at once never withdraw more than the balance
+            HttpStatusCode[] answers = await Task.WhenAll(Enumerable.Range(0, 10).Select(async _ => (await _api.Call(M + "SaveMovementOfCommittees", request with { Amount = 17.5m })).Status));
+            Assert.Equal((1, 0m), (answers.Count(a => a == HttpStatusCode.OK), Get(await Page(), "balance")));
             Assert.EndsWith(".xlsx", (await _api.Data(M + "GetMovementOfCommitteesForReport", new { StartDate = DateTime.Today, EndDate = DateTime.Today })).GetString());
         }
 
@@ -166,6 +170,8 @@ namespace BraroMex.Tests
             Assert.Equal(("Approved", -5m, voucher), (detail.GetProperty("status").GetString(), Get(detail, "amount"), detail.GetProperty("voucherFile").GetString()));
             await _api.Data(W + "SaveMovementOfCommitteesWholesaleForAdmin", new { StoreId = store, Amount = -1m, Description = "Fee" });
             Assert.Equal(14m, Get(await View(), "balance"));
+            HttpStatusCode[] answers = await Task.WhenAll(Enumerable.Range(0, 10).Select(async _ => (await _api.Call(W + "SaveMovementOfCommitteesWholesale", request with { Amount = 14m })).Status));
+            Assert.Equal((1, 0m), (answers.Count(a => a == HttpStatusCode.OK), Get(await View(), "balance")));
         }
     }
 }

@@ -1,6 +1,7 @@
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
+using Melbera.CrossCutting;
 using Welmetro.Data;
 using Welmetro.Domain;
 using Welmetro.Entities;
@@ -211,15 +212,15 @@ namespace BraroMex.Controllers
 
                 DetailInformationFilesForAdmin fileInformation = new InformationFilesManager(new InformationFilesDAL()).GetDetailInformationFilesForAdmin(request);
 
-                string fileToDelete = Path.Combine(filePath, fileInformation.FileName);
-                if (System.IO.File.Exists(fileToDelete))
-                {
-                    System.IO.File.Delete(fileToDelete);
-                }
-
                 bool deleteAnnouncement = new InformationFilesManager(new InformationFilesDAL()).DeleteInformationFiles(request);
                 if (deleteAnnouncement)
                 {
+                    string fileToDelete = Path.Combine(filePath, Path.GetFileName(fileInformation.FileName));
+                    if (System.IO.File.Exists(fileToDelete))
+                    {
+                        System.IO.File.Delete(fileToDelete);
+                    }
+
                     ResponseSuccessRequest successRequest = new ResponseSuccessRequest();
                     successRequest.Error = false;
                     successRequest.Data = deleteAnnouncement;
@@ -248,18 +249,9 @@ namespace BraroMex.Controllers
         {
             try
             {
-                if (file != null && file.Length > 0)
+                if (file != null && file.Length > 0 && UploadFile.HasExtension(file.FileName, UploadFile.InformationFiles))
                 {
                     string filePath = Path.Combine(Directory.GetCurrentDirectory(), "StaticFiles/InformationFiles");
-
-                    if (oldFileNameInformation != null && !string.IsNullOrEmpty(oldFileNameInformation.oldFileName) && oldFileNameInformation.oldFileName != "empty")
-                    {
-                        string oldFileInformation = Path.Combine(filePath, oldFileNameInformation.oldFileName);
-                        if (System.IO.File.Exists(oldFileInformation))
-                        {
-                            System.IO.File.Delete(oldFileInformation);
-                        }
-                    }
 
                     string uniqId = Guid.NewGuid().ToString();
                     string fileInformation = uniqId + Path.GetExtension(file.FileName);
@@ -269,6 +261,15 @@ namespace BraroMex.Controllers
                     using (var stream = new FileStream(filePathInformation, FileMode.Create))
                     {
                         file.CopyTo(stream);
+                    }
+
+                    if (oldFileNameInformation != null && !string.IsNullOrEmpty(oldFileNameInformation.oldFileName) && oldFileNameInformation.oldFileName != "empty")
+                    {
+                        string oldFileInformation = Path.Combine(filePath, Path.GetFileName(oldFileNameInformation.oldFileName));
+                        if (System.IO.File.Exists(oldFileInformation))
+                        {
+                            System.IO.File.Delete(oldFileInformation);
+                        }
                     }
                     ResponseSuccessRequest successRequest = new ResponseSuccessRequest();
                     successRequest.Error = false;

@@ -199,7 +199,7 @@ namespace BraroMex.Controllers
         {
             try
             {
-                if (imageFile != null && imageFile.Length > 0)
+                if (imageFile != null && imageFile.Length > 0 && UploadFile.HasExtension(imageFile.FileName, UploadFile.Images))
                 {
                     var uploadsFolder = Path.Combine(Directory.GetCurrentDirectory(), "StaticFiles/MovementOfCommitteesWholesale");
                     var uniqueFileName = Guid.NewGuid().ToString() + Path.GetExtension(imageFile.FileName);

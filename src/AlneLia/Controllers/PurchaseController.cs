@@ -1,6 +1,7 @@
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
+using Melbera.CrossCutting;
 using Welmetro.Data;
 using Welmetro.Domain;
 using Welmetro.Entities;
@@ -204,7 +205,7 @@ namespace BraroMex.Controllers
             try
             {
 
-                if (imageFile != null && imageFile.Length > 0)
+                if (imageFile != null && imageFile.Length > 0 && UploadFile.HasExtension(imageFile.FileName, UploadFile.Images))
                 {
 
 

@@ -10,6 +10,7 @@ using Microsoft.AspNetCore.Authentication.JwtBearer;
 using System;
 using System.IO;
 using Melbera.Entities.Request;
+using Melbera.CrossCutting;
 
 namespace BraroMex.Controllers
 {
@@ -115,7 +116,7 @@ namespace BraroMex.Controllers
         {
             try
             {
-                if (imageFile != null && imageFile.Length > 0)
+                if (imageFile != null && imageFile.Length > 0 && UploadFile.HasExtension(imageFile.FileName, UploadFile.Images))
                 {
                     var uploadsFolder = Path.Combine(Directory.GetCurrentDirectory(), "StaticFiles/MovementOfCommittees");
                     var guid = Guid.NewGuid();

@@ -11,7 +11,7 @@ namespace Welmetro.Data.Interfaces
         GetMovementOfCommitteesWholesalePagination GetMovementOfCommitteesWholesaleForUser(RequestMovementOfCommitteesWholesaleForUser request);
         decimal GetBalance(int storeId);
         DetailMovementOfCommitteesWholesale GetDetailMovementOfCommitteesWholesale(int movementId);
-        void SaveMovementOfCommitteesWholesale(RequestSaveMovementOfCommitteesWholesaleByUser request);
+        bool SaveMovementOfCommitteesWholesale(RequestSaveMovementOfCommitteesWholesaleByUser request);
         GetMovementOfCommitteesWholesalePaginationForAdmin GetMovementOfCommitteesWholesaleForAdmin(RequestMovementOfCommitteesWholesaleForAdmin request);
         bool SaveMovementOfCommitteesWholesaleForAdmin(RequestSaveMovementOfCommitteesWholesaleByAdmin request);
         bool UpdateMovementOfCommitteesWholesaleForAdmin(RequestUpdateMovementOfCommitteesWholesaleByAdmin request);

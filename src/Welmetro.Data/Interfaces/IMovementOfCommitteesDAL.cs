@@ -8,7 +8,7 @@ namespace Welmetro.Data.Interfaces
         int InsertComissionTobeReceived(int networkPeriodId);
         GetMovementOfCommitteesPagination GetMovementOfCommitteesForUser(RequestMovementOfCommittees request);
         decimal GetBalance(int userId);
-        void SaveMovementOfCommittees(RequestSaveMovementOfCommitteesByUser request);
+        bool SaveMovementOfCommittees(RequestSaveMovementOfCommitteesByUser request);
         GetMovementOfCommitteesPaginationForAdmin GetMovementOfCommitteesForAdmin(RequestMovementOfCommitteesForAdmin request);
         bool SaveMovementOfCommitteesForAdmin(RequestSaveMovementOfCommitteesByAdmin request);
         bool UpdateMovementOfCommitteesForAdmin(RequestUpdateMovementOfCommitteesByAdmin request);

@@ -2,6 +2,7 @@ using Microsoft.AspNetCore.Authentication.JwtBearer;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
+using Melbera.CrossCutting;
 using Welmetro.Data;
 using Welmetro.Domain;
 using Welmetro.Entities;
@@ -282,7 +283,7 @@ namespace BraroMex.Controllers
         {
             try
             {
-                if (imageFile != null && imageFile.Length > 0)
+                if (imageFile != null && imageFile.Length > 0 && UploadFile.HasExtension(imageFile.FileName, UploadFile.Images))
                 {
                     var path = Path.Combine(Directory.GetCurrentDirectory(), "StaticFiles/PaymentWholesale");
                     var uniqueFileName = Guid.NewGuid().ToString() + Path.GetExtension(imageFile.FileName);

@@ -7,6 +7,7 @@ using Microsoft.AspNetCore.Mvc;
 using System;
 using System.IO;
 using Microsoft.AspNetCore.Authorization;
+using Melbera.CrossCutting;
 
 namespace BraroMex.Controllers
 {
@@ -168,19 +169,9 @@ namespace BraroMex.Controllers
         {
             try
             {
-                if (file != null && file.Length > 0)
+                if (file != null && file.Length > 0 && UploadFile.HasExtension(file.FileName, UploadFile.Images))
                 {
                     var filePath = Path.Combine(Directory.GetCurrentDirectory(), "StaticFiles/ProductsImg");
-
-                    // Si existe una imagen previa, la eliminamos
-                    if (oldProductImage != null && !string.IsNullOrEmpty(oldProductImage.oldImageName) && oldProductImage.oldImageName != "empty")
-                    {
-                        var oldImagePath = Path.Combine(filePath, oldProductImage.oldImageName);
-                        if (System.IO.File.Exists(oldImagePath))
-                        {
-                            System.IO.File.Delete(oldImagePath);
-                        }
-                    }
 
                     var uniqueId = Guid.NewGuid();
                     var fileName = $"{uniqueId}{Path.GetExtension(file.FileName)}";
@@ -189,6 +180,16 @@ namespace BraroMex.Controllers
                     using (var stream = new FileStream(fileAbsolutePath, FileMode.Create))
                     {
                         file.CopyTo(stream);
+                    }
+
+                    // Si existe una imagen previa, la eliminamos
+                    if (oldProductImage != null && !string.IsNullOrEmpty(oldProductImage.oldImageName) && oldProductImage.oldImageName != "empty")
+                    {
+                        var oldImagePath = Path.Combine(filePath, Path.GetFileName(oldProductImage.oldImageName));
+                        if (System.IO.File.Exists(oldImagePath))
+                        {
+                            System.IO.File.Delete(oldImagePath);
+                        }
                     }
 
                     var responseSuccessRequest = new ResponseSuccessRequest

@@ -2,6 +2,7 @@ using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using BraroMex.Entities;
+using Melbera.CrossCutting;
 using Welmetro.Data;
 using Welmetro.Domain;
 using Welmetro.Entities;
@@ -60,7 +61,7 @@ namespace BraroMex.Controllers
         {
             try
             {
-                if (imageFile != null && imageFile.Length > 0)
+                if (imageFile != null && imageFile.Length > 0 && UploadFile.HasExtension(imageFile.FileName, UploadFile.Images))
                 {
                     // Directorio donde se guardarán las imágenes
                     var uploads = Path.Combine(Directory.GetCurrentDirectory(), "StaticFiles/ProfileImg");
@@ -108,7 +109,7 @@ namespace BraroMex.Controllers
         {
             try
             {
-                if (imageFile != null && imageFile.Length > 0 && !string.IsNullOrEmpty(requestUpdateImage.deleteFile))
+                if (imageFile != null && imageFile.Length > 0 && !string.IsNullOrEmpty(requestUpdateImage.deleteFile) && UploadFile.HasExtension(imageFile.FileName, UploadFile.Images))
                 {
                     var uploads = Path.Combine(Directory.GetCurrentDirectory(), "StaticFiles/ProfileImg");
 
@@ -116,17 +117,17 @@ namespace BraroMex.Controllers
                     var uniqueFileName = Guid.NewGuid().ToString() + Path.GetExtension(imageFile.FileName);
                     var filePath = Path.Combine(uploads, uniqueFileName);
 
+                    using (var fileStream = new FileStream(filePath, FileMode.Create))
+                    {
+                        imageFile.CopyTo(fileStream);
+                    }
+
                     //Eliminar la foto anterior
                     var deleteFilePath = Path.Combine(uploads, Path.GetFileName(requestUpdateImage.deleteFile));
 
                     if (System.IO.File.Exists(deleteFilePath))
                     {
                         System.IO.File.Delete(deleteFilePath);
-                    }
-
-                    using (var fileStream = new FileStream(filePath, FileMode.Create))
-                    {
-                        imageFile.CopyTo(fileStream);
                     }
 
                     ResponseSuccessRequest responseSuccess = new ResponseSuccessRequest()
