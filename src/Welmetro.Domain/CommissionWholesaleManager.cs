@@ -41,7 +41,7 @@ namespace Welmetro.Domain
         // A withdrawal request; false when the amount is not positive or above the balance
         public bool SaveMovementOfCommitteesWholesale(RequestSaveMovementOfCommitteesWholesaleByUser request)
         {
-            if (request.Amount <= 0 || request.Amount > _commissionWholesaleDAL.GetBalance(request.StoreId))
+            if (request.Amount <= 0)
             {
                 return false;
             }

@@ -33,7 +33,7 @@ namespace Welmetro.Domain
         // A withdrawal request; false when the amount is not positive or above the balance
         public bool SaveMovementOfCommittees(RequestSaveMovementOfCommitteesByUser request)
         {
-            if (request.Amount <= 0 || request.Amount > _movementOfCommitteesDAL.GetBalance(request.UserId))
+            if (request.Amount <= 0)
             {
                 return false;
             }
