@@ -66,6 +66,12 @@ namespace BraroMex.Tests
             Assert.True(status == HttpStatusCode.OK, $"{url}: {status} {answer}");
             return answer.GetProperty("data");
         }
+
+        // The status of a one-byte upload in the "imageFile" field under the given file name
+        public async Task<HttpStatusCode> UploadStatus(string url, string fileName)
+        {
+            return (await Client.PostAsync(url, new MultipartFormDataContent { { new ByteArrayContent(new byte[] { 1 }), "imageFile", fileName } })).StatusCode;
+        }
     }
 
     [CollectionDefinition("Api")]

@@ -123,7 +123,7 @@ namespace BraroMex.Tests
             Assert.Contains(pending.GetProperty("movementOfCommittees").EnumerateArray(), m => m.GetProperty("id").GetInt32() == id);
 
             string voucher = await Upload(M + "SaveMovementOfCommitteesFile");
-            Assert.Equal(HttpStatusCode.BadRequest, (await _api.Client.PostAsync(M + "SaveMovementOfCommitteesFile", new MultipartFormDataContent { { new ByteArrayContent(new byte[] { 1 }), "imageFile", "v.html" } })).StatusCode);
+            Assert.Equal(HttpStatusCode.BadRequest, await _api.UploadStatus(M + "SaveMovementOfCommitteesFile", "v.html"));
             await _api.Data(M + "UpdateMovementOfCommitteesForAdmin", new { MovementId = id, Status = "Rejected", VoucherFile = voucher, Observation = "No" });
             JsonElement detail = await _api.Data(M + "GetDetailMovementOfCommittees", new { MovementId = id });
             Assert.Equal(("Rejected", -8m, voucher), (detail.GetProperty("status").GetString(), Get(detail, "amount"), detail.GetProperty("voucherFile").GetString()));

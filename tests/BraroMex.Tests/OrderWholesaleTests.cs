@@ -70,7 +70,7 @@ namespace BraroMex.Tests
             var form = new MultipartFormDataContent { { new ByteArrayContent(new byte[] { 1, 2 }), "imageFile", "v.png" } };
             string image = JsonDocument.Parse(await (await _api.Client.PostAsync("v1/OrderWholesale/SavePaymentImage", form)).Content.ReadAsStringAsync()).RootElement.GetProperty("data").GetString();
             Assert.True(File.Exists(Path.Combine(Directory.GetCurrentDirectory(), "StaticFiles", "PaymentWholesale", image)));
-            Assert.Equal(HttpStatusCode.BadRequest, (await _api.Client.PostAsync("v1/OrderWholesale/SavePaymentImage", new MultipartFormDataContent { { new ByteArrayContent(new byte[] { 1 }), "imageFile", "v.html" } })).StatusCode);
+            Assert.Equal(HttpStatusCode.BadRequest, await _api.UploadStatus("v1/OrderWholesale/SavePaymentImage", "v.html"));
             await _api.Data("v1/OrderWholesale/SavePaymentDepositWholesale", new { OrderWholesaleId = orderId, PaymentImage = image, OperationNumber = "OP-1" });
 
             Assert.Equal(HttpStatusCode.OK, await Post("ApproveOrderWholesale", orderId));

@@ -91,7 +91,7 @@ namespace BraroMex.Tests
             var form = new MultipartFormDataContent { { new ByteArrayContent(new byte[] { 1 }), "imageFile", "v.png" } };
             string image = JsonDocument.Parse(await (await _api.Client.PostAsync(P + "SavePaymentImage", form)).Content.ReadAsStringAsync()).RootElement.GetProperty("data").GetString();
             Assert.True(File.Exists(Path.Combine(Directory.GetCurrentDirectory(), "StaticFiles", "PaymentImg", image)));
-            Assert.Equal(HttpStatusCode.BadRequest, (await _api.Client.PostAsync(P + "SavePaymentImage", new MultipartFormDataContent { { new ByteArrayContent(new byte[] { 1 }), "imageFile", "v.html" } })).StatusCode);
+            Assert.Equal(HttpStatusCode.BadRequest, await _api.UploadStatus(P + "SavePaymentImage", "v.html"));
             await _api.Data(P + "SavePaymentDeposit", new { PurchaseId = id, PaymentImage = image, OperationNumber = "OP1", DepositDate = DateTime.Today });
             await _api.Data(P + "UpdatePurchase", new { PurchaseId = id, TypePurchaseId = 3, TypePaymentId = 2, Observation = "checked" });
             JsonElement edit = await _api.Data(P + "GetEditPurchaseAdmin", new { PurchaseId = id });

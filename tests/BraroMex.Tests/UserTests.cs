@@ -168,7 +168,7 @@ namespace BraroMex.Tests
             Assert.Equal(HttpStatusCode.OK, await Download("ProfileImg/" + second));
             Assert.Equal(HttpStatusCode.NotFound, await Download("ProfileImg/" + first));
             // Only images are kept
-            Assert.Equal(HttpStatusCode.BadRequest, (await _api.Client.PostAsync(U + "SaveProfileImage", new MultipartFormDataContent { { new ByteArrayContent(new byte[] { 1 }), "imageFile", "v.html" } })).StatusCode);
+            Assert.Equal(HttpStatusCode.BadRequest, await _api.UploadStatus(U + "SaveProfileImage", "v.html"));
         }
 
         [Fact]
