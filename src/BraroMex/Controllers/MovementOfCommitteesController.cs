@@ -59,7 +59,7 @@ namespace BraroMex.Controllers
                     Error = true,
                     Message = ex.Message
                 };
-                return StatusCode(500,response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
                 
             }
         }
@@ -103,7 +103,7 @@ namespace BraroMex.Controllers
                     Error = true,
                     Message = ex.Message
                 };
-                return StatusCode(500, response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
             }
         }
 
@@ -151,7 +151,7 @@ namespace BraroMex.Controllers
                     Error = true,
                     Message = ex.Message
                 };
-                return StatusCode(500, response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
             }
         }
 
@@ -195,7 +195,7 @@ namespace BraroMex.Controllers
                     Error = true,
                     Message = ex.Message
                 };
-                return StatusCode(500,response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
 
             }
 
@@ -241,7 +241,7 @@ namespace BraroMex.Controllers
                     Error = true,
                     Message = ex.Message
                 };
-                return StatusCode(500,response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
                 
             }
         }
@@ -286,7 +286,7 @@ namespace BraroMex.Controllers
                     Error = true,
                     Message = ex.Message
                 };
-                return StatusCode(500,response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
                 
             }
         }
@@ -331,7 +331,7 @@ namespace BraroMex.Controllers
                     Error = true,
                     Message = ex.Message
                 };
-                return StatusCode(500,response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
 
             }
         }
@@ -376,7 +376,7 @@ namespace BraroMex.Controllers
                     Error = true,
                     Message = ex.Message
                 };
-                return StatusCode(500,response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
                 
             }
         }
@@ -421,7 +421,7 @@ namespace BraroMex.Controllers
                     Error = true,
                     Message = ex.Message
                 };
-                return StatusCode(500,response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
                 
             }
         }

@@ -57,7 +57,7 @@ namespace BraroMex.Controllers
                     Error = true,
                     Message = ex.Message
                 };
-                return StatusCode(500,response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
                 
             }
         }
@@ -102,7 +102,7 @@ namespace BraroMex.Controllers
                     Error = true,
                     Message = ex.Message
                 };
-                return StatusCode(500,response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
                 
             }
         }
@@ -147,7 +147,7 @@ namespace BraroMex.Controllers
                     Error = true,
                     Message = ex.Message
                 };
-                return StatusCode(500,response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
 
             }
 
@@ -183,7 +183,7 @@ namespace BraroMex.Controllers
                     Error = true,
                     Message = ex.Message
                 };
-                return StatusCode(500,response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
                 
             }
         }
@@ -217,7 +217,7 @@ namespace BraroMex.Controllers
                     Error = true,
                     Message = ex.Message
                 };
-                return StatusCode(500, response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
 
             }
         }
@@ -262,7 +262,7 @@ namespace BraroMex.Controllers
                     Error = true,
                     Message = ex.Message
                 };
-                return StatusCode(500,response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
                 
             }
         }
@@ -306,7 +306,7 @@ namespace BraroMex.Controllers
                     Error = true,
                     Message = ex.Message
                 };
-                return StatusCode(500,response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
                 
             }
         }

@@ -49,7 +49,7 @@ namespace BraroMex.Controllers
                     Error = true,
                     Message = ex.Message
                 };
-                return StatusCode(500, responseBadRequest);
+                return StatusCode(StatusCodes.Status500InternalServerError, responseBadRequest);
             }
         }
 
@@ -86,7 +86,7 @@ namespace BraroMex.Controllers
                     Error = true,
                     Message = ex.Message
                 };
-                return StatusCode(500, responseBadRequest);
+                return StatusCode(StatusCodes.Status500InternalServerError, responseBadRequest);
             }
         }
 
@@ -123,7 +123,7 @@ namespace BraroMex.Controllers
                     Error = true,
                     Message = ex.Message
                 };
-                return StatusCode(500, responseBadRequest);
+                return StatusCode(StatusCodes.Status500InternalServerError, responseBadRequest);
             }
         }
 
@@ -160,7 +160,7 @@ namespace BraroMex.Controllers
                     Error = true,
                     Message = ex.Message
                 };
-                return StatusCode(500, responseBadRequest);
+                return StatusCode(StatusCodes.Status500InternalServerError, responseBadRequest);
             }
         }
 
@@ -216,7 +216,7 @@ namespace BraroMex.Controllers
                     Error = true,
                     Message = ex.Message
                 };
-                return StatusCode(500, responseBadRequest);
+                return StatusCode(StatusCodes.Status500InternalServerError, responseBadRequest);
             }
         }
 
@@ -253,7 +253,7 @@ namespace BraroMex.Controllers
                     Error = true,
                     Message = ex.Message
                 };
-                return StatusCode(500, responseBadRequest);
+                return StatusCode(StatusCodes.Status500InternalServerError, responseBadRequest);
             }
         }
 
@@ -290,7 +290,7 @@ namespace BraroMex.Controllers
                     Error = true,
                     Message = ex.Message
                 };
-                return StatusCode(500, responseBadRequest);
+                return StatusCode(StatusCodes.Status500InternalServerError, responseBadRequest);
             }
         }
 
@@ -327,7 +327,7 @@ namespace BraroMex.Controllers
                     Error = true,
                     Message = ex.Message
                 };
-                return StatusCode(500, responseBadRequest);
+                return StatusCode(StatusCodes.Status500InternalServerError, responseBadRequest);
             }
         }
 
@@ -364,7 +364,7 @@ namespace BraroMex.Controllers
                     Error = true,
                     Message = ex.Message
                 };
-                return StatusCode(500, responseBadRequest);
+                return StatusCode(StatusCodes.Status500InternalServerError, responseBadRequest);
             }
         }
     }

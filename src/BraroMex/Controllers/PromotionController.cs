@@ -47,7 +47,7 @@ namespace BraroMex.Controllers
                     Error = true,
                     Message = ex.Message
                 };
-                return StatusCode(500, responseBadRequest);
+                return StatusCode(StatusCodes.Status500InternalServerError, responseBadRequest);
             }
         }
 
@@ -84,7 +84,7 @@ namespace BraroMex.Controllers
                     Error = true,
                     Message = ex.Message
                 };
-                return StatusCode(500, responseBadRequest);
+                return StatusCode(StatusCodes.Status500InternalServerError, responseBadRequest);
             }
         }
 
@@ -121,7 +121,7 @@ namespace BraroMex.Controllers
                     Error = true,
                     Message = ex.Message
                 };
-                return StatusCode(500, responseBadRequest);
+                return StatusCode(StatusCodes.Status500InternalServerError, responseBadRequest);
             }
         }
 
@@ -158,7 +158,7 @@ namespace BraroMex.Controllers
                     Error = true,
                     Message = ex.Message
                 };
-                return StatusCode(500, responseBadRequest);
+                return StatusCode(StatusCodes.Status500InternalServerError, responseBadRequest);
             }
         }
 
@@ -195,7 +195,7 @@ namespace BraroMex.Controllers
                     Error = true,
                     Message = ex.Message
                 };
-                return StatusCode(500, responseBadRequest);
+                return StatusCode(StatusCodes.Status500InternalServerError, responseBadRequest);
             }
         }
     }

@@ -58,7 +58,7 @@ namespace BraroMex.Controllers
                     Message = x.Message
                 };
 
-                return StatusCode(500, response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
             }
 
 
@@ -104,7 +104,7 @@ namespace BraroMex.Controllers
                     Message = x.Message
                 };
 
-                return StatusCode(500, response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
             }
 
 
@@ -150,7 +150,7 @@ namespace BraroMex.Controllers
                     Message = x.Message
                 };
 
-                return StatusCode(500, response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
             }
 
 
@@ -189,7 +189,7 @@ namespace BraroMex.Controllers
                     Message = x.Message
                 };
 
-                return StatusCode(500, response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
             }
 
 
@@ -246,7 +246,7 @@ namespace BraroMex.Controllers
                     Message = x.Message
                 };
 
-                return StatusCode(500, response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
             }
         }
         // END PAYMENT IMG
@@ -278,7 +278,7 @@ namespace BraroMex.Controllers
                     Message = x.Message
                 };
 
-                return StatusCode(500, response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
             }
 
 
@@ -326,7 +326,7 @@ namespace BraroMex.Controllers
                     Message = x.Message
                 };
 
-                return StatusCode(500, response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
             }
 
 
@@ -373,7 +373,7 @@ namespace BraroMex.Controllers
                     Message = x.Message
                 };
 
-                return StatusCode(500, response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
             }
 
 
@@ -420,7 +420,7 @@ namespace BraroMex.Controllers
                     Message = x.Message
                 };
 
-                return StatusCode(500, response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
             }
 
 
@@ -466,7 +466,7 @@ namespace BraroMex.Controllers
                     Message = x.Message
                 };
 
-                return StatusCode(500, response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
             }
 
 
@@ -511,7 +511,7 @@ namespace BraroMex.Controllers
                     Message = x.Message
                 };
 
-                return StatusCode(500, response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
             }
 
 
@@ -555,7 +555,7 @@ namespace BraroMex.Controllers
                     Message = x.Message
                 };
 
-                return StatusCode(500, response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
             }
 
 
@@ -603,7 +603,7 @@ namespace BraroMex.Controllers
                     Message = x.Message
                 };
 
-                return StatusCode(500, response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
             }
         }
         //END PurchasesByWholesale
@@ -634,7 +634,7 @@ namespace BraroMex.Controllers
                     Message = x.Message
                 };
 
-                return StatusCode(500, response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
             }
 
 
@@ -667,7 +667,7 @@ namespace BraroMex.Controllers
                     Message = x.Message
                 };
 
-                return StatusCode(500, response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
             }
 
 
@@ -710,7 +710,7 @@ namespace BraroMex.Controllers
                     Message = x.Message
                 };
 
-                return StatusCode(500, response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
             }
 
         }

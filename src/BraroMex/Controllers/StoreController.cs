@@ -34,7 +34,7 @@ namespace BraroMex.Controllers
             catch (Exception ex)
             {
                 var response = new ResponseBadRequest { Error = true, Message = ex.Message };
-                return StatusCode(500, response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
             }
         }
 
@@ -58,7 +58,7 @@ namespace BraroMex.Controllers
             catch (Exception ex)
             {
                 var response = new ResponseBadRequest { Error = true, Message = ex.Message };
-                return StatusCode(500, response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
             }
         }
 
@@ -82,7 +82,7 @@ namespace BraroMex.Controllers
             catch (Exception ex)
             {
                 var response = new ResponseBadRequest { Error = true, Message = ex.Message };
-                return StatusCode(500, response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
             }
         }
 
@@ -106,7 +106,7 @@ namespace BraroMex.Controllers
             catch (Exception ex)
             {
                 var response = new ResponseBadRequest { Error = true, Message = ex.Message };
-                return StatusCode(500, response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
             }
         }
 
@@ -130,7 +130,7 @@ namespace BraroMex.Controllers
             catch (Exception ex)
             {
                 var response = new ResponseBadRequest { Error = true, Message = ex.Message };
-                return StatusCode(500, response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
             }
         }
 
@@ -154,7 +154,7 @@ namespace BraroMex.Controllers
             catch (Exception ex)
             {
                 var response = new ResponseBadRequest { Error = true, Message = ex.Message };
-                return StatusCode(500, response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
             }
         }
 
@@ -172,7 +172,7 @@ namespace BraroMex.Controllers
             catch (Exception ex)
             {
                 var response = new ResponseBadRequest { Error = true, Message = ex.Message };
-                return StatusCode(500, response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
             }
         }
 
@@ -190,7 +190,7 @@ namespace BraroMex.Controllers
             catch (Exception ex)
             {
                 var response = new ResponseBadRequest { Error = true, Message = ex.Message };
-                return StatusCode(500, response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
             }
         }
 
@@ -214,7 +214,7 @@ namespace BraroMex.Controllers
             catch (Exception ex)
             {
                 var response = new ResponseBadRequest { Error = true, Message = ex.Message };
-                return StatusCode(500, response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
             }
         }
     }

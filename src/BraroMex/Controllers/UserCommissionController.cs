@@ -53,7 +53,7 @@ namespace BraroMex.Controllers
                     Message = exception.Message
                 };
 
-                return StatusCode(500, response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
             }
         }
 
@@ -97,7 +97,7 @@ namespace BraroMex.Controllers
                     Message = exception.Message
                 };
 
-                return StatusCode(500, response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
 
             }
 
@@ -143,7 +143,7 @@ namespace BraroMex.Controllers
                     Message = exception.Message
                 };
 
-                return StatusCode(500, response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
 
             }
 
@@ -189,7 +189,7 @@ namespace BraroMex.Controllers
                     Message = exception.Message
                 };
 
-                return StatusCode(500, response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
 
             }
 
@@ -231,7 +231,7 @@ namespace BraroMex.Controllers
                     Message = exception.Message
                 };
 
-                return StatusCode(500, response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
             }
         }
 
@@ -271,7 +271,7 @@ namespace BraroMex.Controllers
                     Message = exception.Message
                 };
 
-                return StatusCode(500, response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
             }
         }
 
@@ -311,7 +311,7 @@ namespace BraroMex.Controllers
                     Message = exception.Message
                 };
 
-                return StatusCode(500, response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
             }
         }
 
@@ -351,7 +351,7 @@ namespace BraroMex.Controllers
                     Message = exception.Message
                 };
 
-                return StatusCode(500, response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
             }
         }
 
@@ -391,7 +391,7 @@ namespace BraroMex.Controllers
                     Message = exception.Message
                 };
 
-                return StatusCode(500, response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
             }
         }
 
@@ -431,7 +431,7 @@ namespace BraroMex.Controllers
                     Message = exception.Message
                 };
 
-                return StatusCode(500, response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
             }
         }
 
@@ -475,7 +475,7 @@ namespace BraroMex.Controllers
                     Message = exception.Message
                 };
 
-                return StatusCode(500, response);
+                return StatusCode(StatusCodes.Status500InternalServerError, response);
 
             }
 

@@ -52,7 +52,7 @@ namespace BraroMex.Controllers
                     Error = true,
                     Message = e.Message
                 };
-                return StatusCode(500, responseBadRequest);
+                return StatusCode(StatusCodes.Status500InternalServerError, responseBadRequest);
             }
         }
 
@@ -100,7 +100,7 @@ namespace BraroMex.Controllers
                     Error = true,
                     Message = e.Message
                 };
-                return StatusCode(500, responseBadRequest);
+                return StatusCode(StatusCodes.Status500InternalServerError, responseBadRequest);
             }
         }
 
@@ -156,7 +156,7 @@ namespace BraroMex.Controllers
                     Error = true,
                     Message = e.Message
                 };
-                return StatusCode(500, responseBadRequest);
+                return StatusCode(StatusCodes.Status500InternalServerError, responseBadRequest);
             }
         }
 
@@ -197,7 +197,7 @@ namespace BraroMex.Controllers
                     Error = true,
                     Message = e.Message
                 };
-                return StatusCode(500, responseBadRequest);
+                return StatusCode(StatusCodes.Status500InternalServerError, responseBadRequest);
             }
         }
 
@@ -238,7 +238,7 @@ namespace BraroMex.Controllers
                     Error = true,
                     Message = e.Message
                 };
-                return StatusCode(500, responseBadRequest);
+                return StatusCode(StatusCodes.Status500InternalServerError, responseBadRequest);
             }
         }
 
@@ -266,7 +266,7 @@ namespace BraroMex.Controllers
                     Error = true,
                     Message = e.Message
                 };
-                return StatusCode(500, responseBadRequest);
+                return StatusCode(StatusCodes.Status500InternalServerError, responseBadRequest);
             }
         }
 
@@ -307,7 +307,7 @@ namespace BraroMex.Controllers
                     Error = true,
                     Message = e.Message
                 };
-                return StatusCode(500, responseBadRequest);
+                return StatusCode(StatusCodes.Status500InternalServerError, responseBadRequest);
             }
         }
 
@@ -348,7 +348,7 @@ namespace BraroMex.Controllers
                     Error = true,
                     Message = e.Message
                 };
-                return StatusCode(500, responseBadRequest);
+                return StatusCode(StatusCodes.Status500InternalServerError, responseBadRequest);
             }
         }
 
@@ -389,7 +389,7 @@ namespace BraroMex.Controllers
                     Error = true,
                     Message = e.Message
                 };
-                return StatusCode(500, responseBadRequest);
+                return StatusCode(StatusCodes.Status500InternalServerError, responseBadRequest);
             }
         }
 
@@ -430,7 +430,7 @@ namespace BraroMex.Controllers
                     Error = true,
                     Message = e.Message
                 };
-                return StatusCode(500, responseBadRequest);
+                return StatusCode(StatusCodes.Status500InternalServerError, responseBadRequest);
             }
         }
 
@@ -471,7 +471,7 @@ namespace BraroMex.Controllers
                     Error = true,
                     Message = e.Message
                 };
-                return StatusCode(500, responseBadRequest);
+                return StatusCode(StatusCodes.Status500InternalServerError, responseBadRequest);
             }
         }
 
@@ -512,7 +512,7 @@ namespace BraroMex.Controllers
                     Error = true,
                     Message = e.Message
                 };
-                return StatusCode(500, responseBadRequest);
+                return StatusCode(StatusCodes.Status500InternalServerError, responseBadRequest);
             }
         }
     }
