@@ -119,8 +119,7 @@ namespace BraroMex.Controllers
                 if (imageFile != null && imageFile.Length > 0 && UploadFile.HasExtension(imageFile.FileName, UploadFile.Images))
                 {
                     var uploadsFolder = Path.Combine(Directory.GetCurrentDirectory(), "StaticFiles/MovementOfCommittees");
-                    var guid = Guid.NewGuid();
-                    var uniqueFileName = guid.ToString() + Path.GetExtension(imageFile.FileName);
+                    var uniqueFileName = Guid.NewGuid().ToString() + Path.GetExtension(imageFile.FileName);
                     var filePath = Path.Combine(uploadsFolder, uniqueFileName);
                     using (var fileStream = new FileStream(filePath, FileMode.Create))
                     {

@@ -173,8 +173,7 @@ namespace BraroMex.Controllers
                 {
                     var filePath = Path.Combine(Directory.GetCurrentDirectory(), "StaticFiles/ProductsImg");
 
-                    var uniqueId = Guid.NewGuid();
-                    var fileName = $"{uniqueId}{Path.GetExtension(file.FileName)}";
+                    var fileName = $"{Guid.NewGuid()}{Path.GetExtension(file.FileName)}";
                     // Guardar el archivo nuevo
                     var fileAbsolutePath = Path.Combine(filePath, fileName);
                     using (var stream = new FileStream(fileAbsolutePath, FileMode.Create))

@@ -211,8 +211,7 @@ namespace BraroMex.Controllers
 
                     string uploadsFolder = Path.Combine(Directory.GetCurrentDirectory(), "StaticFiles/PaymentImg");
                 
-                    Guid guid = Guid.NewGuid();
-                    string uniqueFileName = guid.ToString() + Path.GetExtension(imageFile.FileName);
+                    string uniqueFileName = Guid.NewGuid().ToString() + Path.GetExtension(imageFile.FileName);
                     string filePath = Path.Combine(uploadsFolder, uniqueFileName);
 
                     using (var fileStream = new FileStream(filePath, FileMode.Create))

@@ -11,7 +11,7 @@ namespace BraroMex.Controllers
 {
     [ApiController]
     [Route("v1/[controller]/[action]")]
-    [Authorize(AuthenticationSchemes = ("Bearer"))]
+    [Authorize(AuthenticationSchemes = "Bearer")]
     public class StoreController : ControllerBase
     {
         [HttpGet]

@@ -169,8 +169,7 @@ namespace BraroMex.Controllers
             catch (Exception ex)
             {
                 var responseBadRequest = new ResponseBadRequest { Error = true, Message = ex.Message };
-                var response = StatusCode(StatusCodes.Status500InternalServerError, responseBadRequest);
-                return response;
+                return StatusCode(StatusCodes.Status500InternalServerError, responseBadRequest);
             }
         }
 
