@@ -22,12 +22,12 @@ namespace BraroMex.Controllers
         {
             try
             {
-               GetInformationFilesForUserPagination Announcements = new InformationFilesManager(new InformationFilesDAL()).GetDocumentsForUser(request);
-                if (Announcements != null)
+               GetInformationFilesForUserPagination documents = new InformationFilesManager(new InformationFilesDAL()).GetDocumentsForUser(request);
+                if (documents != null)
                 {
                     ResponseSuccessRequest successRequest = new ResponseSuccessRequest();
                     successRequest.Error = false;
-                    successRequest.Data = Announcements;
+                    successRequest.Data = documents;
                     successRequest.Message = "Success";
                     return Ok(successRequest);
                 }
@@ -212,8 +212,8 @@ namespace BraroMex.Controllers
 
                 DetailInformationFilesForAdmin fileInformation = new InformationFilesManager(new InformationFilesDAL()).GetDetailInformationFilesForAdmin(request);
 
-                bool deleteAnnouncement = new InformationFilesManager(new InformationFilesDAL()).DeleteInformationFiles(request);
-                if (deleteAnnouncement)
+                bool deleteInformation = new InformationFilesManager(new InformationFilesDAL()).DeleteInformationFiles(request);
+                if (deleteInformation)
                 {
                     string fileToDelete = Path.Combine(filePath, Path.GetFileName(fileInformation.FileName));
                     if (System.IO.File.Exists(fileToDelete))
@@ -223,7 +223,7 @@ namespace BraroMex.Controllers
 
                     ResponseSuccessRequest successRequest = new ResponseSuccessRequest();
                     successRequest.Error = false;
-                    successRequest.Data = deleteAnnouncement;
+                    successRequest.Data = deleteInformation;
                     successRequest.Message = "Success";
                     return Ok(successRequest);
                 }

@@ -16,11 +16,11 @@ namespace BraroMex.Controllers
     public class OrderWholesaleController : Controller
     {
         [HttpPost]
-        public IActionResult SaveOrder([FromBody] RequestOrderWholesale requestOder)
+        public IActionResult SaveOrder([FromBody] RequestOrderWholesale requestOrder)
         {
             try
             {
-                ResponseOrderWholesale response =  new OrderWholesaleManager(new OrderWholesaleDAL(),new StoreInventoryDAL(),new StoreDAL()).SaveOrder(requestOder);
+                ResponseOrderWholesale response =  new OrderWholesaleManager(new OrderWholesaleDAL(),new StoreInventoryDAL(),new StoreDAL()).SaveOrder(requestOrder);
                 if (response != null)
                 {
                     ResponseSuccessRequest responseSuccessRequest = new ResponseSuccessRequest
@@ -166,11 +166,11 @@ namespace BraroMex.Controllers
 
 
         [HttpPost]
-        public IActionResult DeleteOrderWholesale([FromBody] RequestOrderWholesaleId requestOder)
+        public IActionResult DeleteOrderWholesale([FromBody] RequestOrderWholesaleId requestOrder)
         {
             try
             {
-                ResponseOrderWholesale response = new OrderWholesaleManager(new OrderWholesaleDAL(), new StoreInventoryDAL(),new StoreDAL()).DeleteOrderWholesale(requestOder);
+                ResponseOrderWholesale response = new OrderWholesaleManager(new OrderWholesaleDAL(), new StoreInventoryDAL(),new StoreDAL()).DeleteOrderWholesale(requestOrder);
                 if (response != null)
                 {
                     ResponseSuccessRequest responseSuccessRequest = new ResponseSuccessRequest
@@ -204,11 +204,11 @@ namespace BraroMex.Controllers
 
 
         [HttpPost]
-        public IActionResult ApproveOrderWholesale([FromBody] RequestOrderWholesaleId requestOder)
+        public IActionResult ApproveOrderWholesale([FromBody] RequestOrderWholesaleId requestOrder)
         {
             try
             {
-                ResponseOrderWholesale response = new OrderWholesaleManager(new OrderWholesaleDAL(), new StoreInventoryDAL(),new StoreDAL()).ApproveOrderWholesale(requestOder);
+                ResponseOrderWholesale response = new OrderWholesaleManager(new OrderWholesaleDAL(), new StoreInventoryDAL(),new StoreDAL()).ApproveOrderWholesale(requestOrder);
                 if (response != null)
                 {
                     ResponseSuccessRequest responseSuccessRequest = new ResponseSuccessRequest
@@ -241,11 +241,11 @@ namespace BraroMex.Controllers
         }
 
         [HttpPost]
-        public IActionResult SavePaymentDepositWholesale([FromBody] RequestSavePaymentDepositWholesale requestOder)
+        public IActionResult SavePaymentDepositWholesale([FromBody] RequestSavePaymentDepositWholesale requestOrder)
         {
             try
             {
-                ResponseOrderWholesale response = new OrderWholesaleManager(new OrderWholesaleDAL(), new StoreInventoryDAL(),new StoreDAL()).SavePaymentDepositWholesale(requestOder);
+                ResponseOrderWholesale response = new OrderWholesaleManager(new OrderWholesaleDAL(), new StoreInventoryDAL(),new StoreDAL()).SavePaymentDepositWholesale(requestOrder);
                 if (response != null)
                 {
                     ResponseSuccessRequest responseSuccessRequest = new ResponseSuccessRequest
@@ -324,11 +324,11 @@ namespace BraroMex.Controllers
 
 
         [HttpPost]
-        public IActionResult ApproveShippingStatus([FromBody] RequestOrderWholesaleId requestOder)
+        public IActionResult ApproveShippingStatus([FromBody] RequestOrderWholesaleId requestOrder)
         {
             try
             {
-                ResponseOrderWholesale response = new OrderWholesaleManager(new OrderWholesaleDAL(), new StoreInventoryDAL(),new StoreDAL()).ApproveShippingStatus(requestOder);
+                ResponseOrderWholesale response = new OrderWholesaleManager(new OrderWholesaleDAL(), new StoreInventoryDAL(),new StoreDAL()).ApproveShippingStatus(requestOrder);
                 if (response != null)
                 {
                     ResponseSuccessRequest responseSuccessRequest = new ResponseSuccessRequest

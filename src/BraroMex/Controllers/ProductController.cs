@@ -132,13 +132,13 @@ namespace BraroMex.Controllers
         {
             try
             {
-                var products = new ProductManager(new ProductDAL(), new ApplicationLogDAL()).GetProductForEdit(requestGetProduct);
+                var product = new ProductManager(new ProductDAL(), new ApplicationLogDAL()).GetProductForEdit(requestGetProduct);
 
-                if (products != null)
+                if (product != null)
                 {
                     var responseSuccessRequest = new ResponseSuccessRequest
                     {
-                        Data = products,
+                        Data = product,
                         Error = false,
                         Message = "Success",
                     };
@@ -224,13 +224,13 @@ namespace BraroMex.Controllers
         {
             try
             {
-                var products = new ProductManager(new ProductDAL(), new ApplicationLogDAL()).SaveProduct(saveProduct);
+                var isSaved = new ProductManager(new ProductDAL(), new ApplicationLogDAL()).SaveProduct(saveProduct);
 
-                if (products)
+                if (isSaved)
                 {
                     var responseSuccessRequest = new ResponseSuccessRequest
                     {
-                        Data = products,
+                        Data = isSaved,
                         Error = false,
                         Message = "Success",
                     };
@@ -261,13 +261,13 @@ namespace BraroMex.Controllers
         {
             try
             {
-                var products = new ProductManager(new ProductDAL(), new ApplicationLogDAL()).UpdateProduct(productEdit);
+                var isUpdated = new ProductManager(new ProductDAL(), new ApplicationLogDAL()).UpdateProduct(productEdit);
 
-                if (products)
+                if (isUpdated)
                 {
                     var responseSuccessRequest = new ResponseSuccessRequest
                     {
-                        Data = products,
+                        Data = isUpdated,
                         Error = false,
                         Message = "Success",
                     };

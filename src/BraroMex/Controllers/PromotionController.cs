@@ -56,13 +56,13 @@ namespace BraroMex.Controllers
         {
             try
             {
-                var promotions = new PromotionManager(new PromotionDAL()).GetDetailPromotionAmount45(request);
+                var promotion = new PromotionManager(new PromotionDAL()).GetDetailPromotionAmount45(request);
 
-                if (promotions != null)
+                if (promotion != null)
                 {
                     var responseSuccessRequest = new ResponseSuccessRequest
                     {
-                        Data = promotions,
+                        Data = promotion,
                         Error = false,
                         Message = "Success",
                     };
@@ -167,13 +167,13 @@ namespace BraroMex.Controllers
         {
             try
             {
-                var promotions = new PromotionManager(new PromotionDAL()).DeletePromotionAmount45(request);
+                var promotion = new PromotionManager(new PromotionDAL()).DeletePromotionAmount45(request);
 
-                if (promotions != null)
+                if (promotion != null)
                 {
                     var responseSuccessRequest = new ResponseSuccessRequest
                     {
-                        Data = promotions,
+                        Data = promotion,
                         Error = false,
                         Message = "Success",
                     };

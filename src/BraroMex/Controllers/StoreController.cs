@@ -69,10 +69,10 @@ namespace BraroMex.Controllers
             {
                 var storeManager = new StoreManager(new StoreDAL());
 
-                InformationWholesale InformationWholesale = storeManager.GetIndexInformationWholesale(request);
+                InformationWholesale informationWholesale = storeManager.GetIndexInformationWholesale(request);
 
-                if (InformationWholesale != null)
-                    return Ok(new ResponseSuccessRequest { Error = false, Data = InformationWholesale, Message = "Success" });
+                if (informationWholesale != null)
+                    return Ok(new ResponseSuccessRequest { Error = false, Data = informationWholesale, Message = "Success" });
                 else
                 {
                     var response = new ResponseBadRequest { Error = true, Message = "Incorrect data" };

@@ -23,10 +23,10 @@ namespace BraroMex.Controllers
             {
 
                 StoreInventoryManager storeInventoryManager = new StoreInventoryManager(new StoreInventoryDAL(), new PackageDAL(), new TypePurchaseDAL(), new ProductDAL(), new PromotionDAL(), new ApplicationLogDAL());
-                var StoreInventory = storeInventoryManager.GetStockForProductAndStore(requestStoreInventory);
-                if (StoreInventory != null)
+                var storeInventory = storeInventoryManager.GetStockForProductAndStore(requestStoreInventory);
+                if (storeInventory != null)
                 {
-                    var responseSuccessRequest = new ResponseSuccessRequest { Data = StoreInventory, Error = false, Message = "Success" };
+                    var responseSuccessRequest = new ResponseSuccessRequest { Data = storeInventory, Error = false, Message = "Success" };
                     response = Ok(responseSuccessRequest);
                 }
                 else
@@ -51,10 +51,10 @@ namespace BraroMex.Controllers
             {
 
                 StoreInventoryManager storeInventoryManager = new StoreInventoryManager(new StoreInventoryDAL(), new PackageDAL(), new TypePurchaseDAL(), new ProductDAL(), new PromotionDAL(), new ApplicationLogDAL());
-                var StoreInventory = storeInventoryManager.GetStockForWarehouse(requestStoreInventory);
-                if (StoreInventory != null)
+                var storeInventory = storeInventoryManager.GetStockForWarehouse(requestStoreInventory);
+                if (storeInventory != null)
                 {
-                    var responseSuccessRequest = new ResponseSuccessRequest { Data = StoreInventory, Error = false, Message = "Success" };
+                    var responseSuccessRequest = new ResponseSuccessRequest { Data = storeInventory, Error = false, Message = "Success" };
                     response = Ok(responseSuccessRequest);
                 }
                 else
@@ -79,10 +79,10 @@ namespace BraroMex.Controllers
             {
 
                 StoreInventoryManager storeInventoryManager = new StoreInventoryManager(new StoreInventoryDAL(), new PackageDAL(), new TypePurchaseDAL(), new ProductDAL(), new PromotionDAL(), new ApplicationLogDAL());
-                var StoreInventory = storeInventoryManager.GetStoreInventoryForAdminPagination(requestStoreInventory);
-                if (StoreInventory != null)
+                var storeInventory = storeInventoryManager.GetStoreInventoryForAdminPagination(requestStoreInventory);
+                if (storeInventory != null)
                 {
-                    var responseSuccessRequest = new ResponseSuccessRequest { Data = StoreInventory, Error = false, Message = "Success" };
+                    var responseSuccessRequest = new ResponseSuccessRequest { Data = storeInventory, Error = false, Message = "Success" };
                     response = Ok(responseSuccessRequest);
                 }
                 else
@@ -107,10 +107,10 @@ namespace BraroMex.Controllers
             {
 
                 StoreInventoryManager storeInventoryManager = new StoreInventoryManager(new StoreInventoryDAL(), new PackageDAL(), new TypePurchaseDAL(), new ProductDAL(), new PromotionDAL(), new ApplicationLogDAL());
-                var StoreInventory = storeInventoryManager.GetDetailStoreInventoryForAdminPagination(requestDetailStoreInventory);
-                if (StoreInventory != null)
+                var storeInventory = storeInventoryManager.GetDetailStoreInventoryForAdminPagination(requestDetailStoreInventory);
+                if (storeInventory != null)
                 {
-                    var responseSuccessRequest = new ResponseSuccessRequest { Data = StoreInventory, Error = false, Message = "Success" };
+                    var responseSuccessRequest = new ResponseSuccessRequest { Data = storeInventory, Error = false, Message = "Success" };
                     response = Ok(responseSuccessRequest);
                 }
                 else
@@ -135,10 +135,10 @@ namespace BraroMex.Controllers
             {
 
                 StoreInventoryManager storeInventoryManager = new StoreInventoryManager(new StoreInventoryDAL(), new PackageDAL(), new TypePurchaseDAL(), new ProductDAL(), new PromotionDAL(), new ApplicationLogDAL());
-                var StoreInventory = storeInventoryManager.GetDetailStoreInventoryByStoreId(requestDetailStoreInventory);
-                if (StoreInventory != null)
+                var storeInventory = storeInventoryManager.GetDetailStoreInventoryByStoreId(requestDetailStoreInventory);
+                if (storeInventory != null)
                 {
-                    var responseSuccessRequest = new ResponseSuccessRequest { Data = StoreInventory, Error = false, Message = "Success" };
+                    var responseSuccessRequest = new ResponseSuccessRequest { Data = storeInventory, Error = false, Message = "Success" };
                     response = Ok(responseSuccessRequest);
                 }
                 else
@@ -162,8 +162,8 @@ namespace BraroMex.Controllers
             {
 
                 StoreInventoryManager storeInventoryManager = new StoreInventoryManager(new StoreInventoryDAL(), new PackageDAL(), new TypePurchaseDAL(), new ProductDAL(), new PromotionDAL(), new ApplicationLogDAL());
-                var IDLine = storeInventoryManager.UpdateStockForAdmin(requestUpdateStockForAdmin);
-                var responseSuccessRequest = new ResponseSuccessRequest { Data = IDLine, Error = false, Message = "Success" };
+                var detailId = storeInventoryManager.UpdateStockForAdmin(requestUpdateStockForAdmin);
+                var responseSuccessRequest = new ResponseSuccessRequest { Data = detailId, Error = false, Message = "Success" };
                 return Ok(responseSuccessRequest);
             }
             catch (Exception ex)
@@ -181,10 +181,10 @@ namespace BraroMex.Controllers
             {
 
                 StoreInventoryManager storeInventoryManager = new StoreInventoryManager(new StoreInventoryDAL(), new PackageDAL(), new TypePurchaseDAL(), new ProductDAL(), new PromotionDAL(), new ApplicationLogDAL());
-                var StoreInventory = storeInventoryManager.GenerateStoreInventoryReport(inventoryForReport);
-                if (StoreInventory != null)
+                var reportFile = storeInventoryManager.GenerateStoreInventoryReport(inventoryForReport);
+                if (reportFile != null)
                 {
-                    var responseSuccessRequest = new ResponseSuccessRequest { Data = StoreInventory, Error = false, Message = "Success" };
+                    var responseSuccessRequest = new ResponseSuccessRequest { Data = reportFile, Error = false, Message = "Success" };
                     response = Ok(responseSuccessRequest);
                 }
                 else
@@ -209,10 +209,10 @@ namespace BraroMex.Controllers
             {
 
                 StoreInventoryManager storeInventoryManager = new StoreInventoryManager(new StoreInventoryDAL(), new PackageDAL(), new TypePurchaseDAL(), new ProductDAL(), new PromotionDAL(), new ApplicationLogDAL());
-                var StoreInventory = storeInventoryManager.NewCalculationByTypePurchase(request);
-                if (StoreInventory != null)
+                var calculation = storeInventoryManager.NewCalculationByTypePurchase(request);
+                if (calculation != null)
                 {
-                    var responseSuccessRequest = new ResponseSuccessRequest { Data = StoreInventory, Error = false, Message = "Success" };
+                    var responseSuccessRequest = new ResponseSuccessRequest { Data = calculation, Error = false, Message = "Success" };
                     response = Ok(responseSuccessRequest);
                 }
                 else
