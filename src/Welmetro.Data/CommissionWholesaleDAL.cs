@@ -13,6 +13,9 @@ namespace Welmetro.Data
                    m.account_number, m.voucher_file, m.status, m.observation, m.created_at
             FROM movement_of_committees_wholesale m JOIN store s ON s.id = m.store_id";
 
+        // The store's balance: the sum of its movements that are not Rejected
+        private const string SelectBalance = "SELECT COALESCE(SUM(amount), 0) FROM movement_of_committees_wholesale WHERE store_id = @StoreId AND status <> 'Rejected'";
+
         // Deletes the period's Pending rows and writes one per wholesale store that has no ToBeReceived row for it
         public void RecalculationCommissionWholesale(int networkPeriodId)
         {
@@ -73,11 +76,10 @@ namespace Welmetro.Data
             };
         }
 
-        // Sum of the store's movements that are not Rejected
         public decimal GetBalance(int storeId)
         {
             using var connection = Connection.Open();
-            return connection.ExecuteScalar<decimal>("SELECT COALESCE(SUM(amount), 0) FROM movement_of_committees_wholesale WHERE store_id = @storeId AND status <> 'Rejected'", new { storeId });
+            return connection.ExecuteScalar<decimal>(SelectBalance, new { StoreId = storeId });
         }
 
         public DetailMovementOfCommitteesWholesale GetDetailMovementOfCommitteesWholesale(int movementId)
@@ -96,7 +98,7 @@ namespace Welmetro.Data
             bool saved = connection.Execute(@"
                 INSERT INTO movement_of_committees_wholesale (store_id, amount, description, bank_name, account_number, status)
                 SELECT @StoreId, -@Amount, 'Withdrawal request', @BankName, @AccountNumber, 'Pending'
-                WHERE @Amount <= (SELECT COALESCE(SUM(amount), 0) FROM movement_of_committees_wholesale WHERE store_id = @StoreId AND status <> 'Rejected')", request, transaction) > 0;
+                WHERE @Amount <= (" + SelectBalance + ")", request, transaction) > 0;
             transaction.Commit();
             return saved;
         }

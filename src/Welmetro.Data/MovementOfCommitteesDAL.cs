@@ -13,6 +13,9 @@ namespace Welmetro.Data
                    m.account_number, m.voucher_file, m.status, m.observation, m.created_at
             FROM movement_of_committees m JOIN users u ON u.id = m.user_id";
 
+        // The member's balance: the sum of its movements that are not Rejected
+        private const string SelectBalance = "SELECT COALESCE(SUM(amount), 0) FROM movement_of_committees WHERE user_id = @UserId AND status <> 'Rejected'";
+
         // The period's Pending commissions become ToBeReceived and one Approved credit per member (one statement); answers the credits written
         public int InsertComissionTobeReceived(int networkPeriodId)
         {
@@ -40,11 +43,10 @@ namespace Welmetro.Data
             };
         }
 
-        // Sum of the member's movements that are not Rejected
         public decimal GetBalance(int userId)
         {
             using var connection = Connection.Open();
-            return connection.ExecuteScalar<decimal>("SELECT COALESCE(SUM(amount), 0) FROM movement_of_committees WHERE user_id = @userId AND status <> 'Rejected'", new { userId });
+            return connection.ExecuteScalar<decimal>(SelectBalance, new { UserId = userId });
         }
 
         // A withdrawal request: a Pending debit, written only while the balance covers it; false otherwise.
@@ -57,7 +59,7 @@ namespace Welmetro.Data
             bool saved = connection.Execute(@"
                 INSERT INTO movement_of_committees (user_id, amount, description, bank_name, account_number, status)
                 SELECT @UserId, -@Amount, 'Withdrawal request', @BankName, @AccountNumber, 'Pending'
-                WHERE @Amount <= (SELECT COALESCE(SUM(amount), 0) FROM movement_of_committees WHERE user_id = @UserId AND status <> 'Rejected')", request, transaction) > 0;
+                WHERE @Amount <= (" + SelectBalance + ")", request, transaction) > 0;
             transaction.Commit();
             return saved;
         }
